@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ChooseGameType : MonoBehaviour {
+	public GameType type;
+	
+	void OnClick()
+	{
+		GameInfo.instance.gameType = type;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// None comes last, so default(GameType) is Classic rather than None.
+/// </summary>
+public enum GameType {
+	Classic,
+	Puzzle,
+	Survival,
+	None
+}

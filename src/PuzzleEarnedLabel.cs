@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class PuzzleEarnedLabel : MonoBehaviour {
+    void Awake() {
+        Refresh();
+    }
+
+    void Refresh() {
+        int gemsEarned = GameManager.instance.GetPuzzleEarnedGems();
+        GetComponent<UILabel>().text = "+" + gemsEarned.ToString() + " Gems";
+        // Two gems unlocks the puzzle gems achievement.
+        if(gemsEarned == 2) {
+            SA_Singleton<GooglePlayManager>.instance.UnlockAchievementById("ACHIEVEMENT_ID_PUZZLE_GEMS");
+        }
+    }
+}
