@@ -41,14 +41,26 @@ public class GemPrice : MonoBehaviour {
 
 	public void ShowTooltip()
 	{
+		if(useCustomTooltips)
+		{
+			tooltipTitle.spriteName = tooltipTitleNames[(int)GameInfo.instance.gameType];
+			tooltipMessage.text = tooltipMessages[(int)GameInfo.instance.gameType];
+		}
+
+		tooltipContainer.gameObject.SetActive(true);
+		LeanTween.cancel(gameObject, tweenID);
+		tweenID = LeanTween.value(gameObject, SetTooltipAlpha, tooltipContainer.alpha, 1f, 0.3f).id;
 	}
 
 	public void HideTooltip()
 	{
+		LeanTween.cancel(gameObject, tweenID);
+		tweenID = LeanTween.value(gameObject, SetTooltipAlpha, tooltipContainer.alpha, 0f, 0.3f).setOnComplete(DisableTooltip).id;
 	}
 
 	void DisableTooltip()
 	{
+		tooltipContainer.gameObject.SetActive(false);
 	}
 
 	void SetTooltipAlpha(float val)

@@ -166,6 +166,7 @@ public class InGameMenuManager : MonoBehaviour {
     }
 
     public void ContinuePuzzleForAd() {
+        AndroidAdMobController.instance.StartInterstitialAd();
     }
 
     /// <summary>

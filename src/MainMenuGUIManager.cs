@@ -37,6 +37,8 @@ public class MainMenuGUIManager : MonoBehaviour {
 		
 		if (GameInfo.instance.gameType != GameType.None) {
 			LoadPowerupMenu();
+		} else if (PlayerPrefs.GetInt("Tutorial Main Menu") == 0) {
+			TutorialManager.instance.StartMainMenuTutorial();
 		}
 		
 		Invoke("RemoveLoadScreen", 0.1f);
@@ -180,7 +182,7 @@ public class MainMenuGUIManager : MonoBehaviour {
 			
 			if (transition.transitionType == TransitionType.Fade) {
 				FadeIn(instant);
-			} else if (transition.transitionType == TransitionType.SlideUp) {
+			} else if (transition.transitionType == TransitionType.Move) {
 				// Disable leaves the scale at zero, so it must be restored here.
 				container.transform.localScale = Vector3.one;
 				
@@ -222,7 +224,7 @@ public class MainMenuGUIManager : MonoBehaviour {
 			
 			if (transition.transitionType == TransitionType.Fade) {
 				FadeOut(instant);
-			} else if (transition.transitionType == TransitionType.SlideUp) {
+			} else if (transition.transitionType == TransitionType.Move) {
 				LeanTween.cancel(container, tweenID);
 				tweenID = LeanTween.moveLocalY(container, transition.inactivePosition.y, .5f).setEase(LeanTweenType.easeOutQuint).setOnComplete(Disable).id;
 			} else if (transition.transitionType == TransitionType.Scale) {

@@ -1,35 +1,19 @@
 using UnityEngine;
 
-public enum PaintColor {
-	Empty, Purple, Pink, Cyan, Red, Shield
-}
-
 public enum BombColor {
 	Empty, Yellow, Blue, Green
 }
-public class Paintball : MonoBehaviour {
+public partial class Paintball : MonoBehaviour {
 	
 	private Vector3 gameBoardPos;
 	private bool attached;
 	private bool destroyed;
-	public bool isBomb = false;
-	public PaintColor color;
 	public BombColor bombColor;
 	private ParticleSystem destroyParticles;
 
-	public Color paintColor { get; private set; }
 	public Color pastelPaintColor { get; private set; }
 
 	public Vector3 levelBoardPosition;
-	protected virtual void Awake ()
-	{
-		attached = false;
-		destroyed = false;
-
-		paintColor = PaintballLevelData.data.GetPaintColor(color);
-		pastelPaintColor = PaintballLevelData.data.GetPastelColor(color);
-		Debug.Log("paintColor: " + paintColor);
-	}
 
 	/// <summary>
 	/// Only the main colour changes here; the pastel colour is left as it was.
@@ -60,12 +44,6 @@ public class Paintball : MonoBehaviour {
 		if(attached) {
 			destroyed = true;
 			Destroy(gameObject.rigidbody2D, 3f);
-		}
-	}
-
-	public void AddRigidbody() {
-		if(!destroyed) {
-			rigidbody2D.isKinematic = false;
 		}
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class Paintball : MonoBehaviour 
+public partial class Paintball : MonoBehaviour 
 {
 	public GameObject explosionPrefab;
 

@@ -49,8 +49,8 @@ public class PowerupManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Indices 0 and 1 share slot one, so the last bomb chosen wins. Indices 2 and 3 fill slot two
-	/// with a power-up that depends on the current game mode.
+	/// Indices 0 and 1 share slot one, so the last bomb chosen wins. Index 2 fills slot two and
+	/// index 3 slot three, each with a power-up that depends on the current game mode.
 	/// </summary>
 	public void UpdatePowerup( int index, bool active )
 	{
@@ -72,17 +72,17 @@ public class PowerupManager : MonoBehaviour
 			else if( index == 3 ) 
 			{
 				//major
-				powerup2 = GetPowerupType( GameInfo.instance.gameType, true );
+				powerup3 = GetPowerupType( GameInfo.instance.gameType, true );
 			}
 		}
 	}
 	
 	/// <summary>
-	/// Any mode other than Marathon, Puzzle or Survival yields None.
+	/// Any mode other than Classic, Puzzle or Survival yields None.
 	/// </summary>
 	private PowerupType GetPowerupType( GameType gameType, bool isLarge )
 	{
-		if( gameType == GameType.Marathon )
+		if( gameType == GameType.Classic )
 		{
 			if( !isLarge )
 			{

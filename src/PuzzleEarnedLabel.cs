@@ -8,8 +8,8 @@ public class PuzzleEarnedLabel : MonoBehaviour {
     void Refresh() {
         int gemsEarned = GameManager.instance.GetPuzzleEarnedGems();
         GetComponent<UILabel>().text = "+" + gemsEarned.ToString() + " Gems";
-        // Two gems unlocks the puzzle gems achievement.
-        if(gemsEarned == 2) {
+        // Three gems, paid on a level's first completion, unlocks the puzzle gems achievement.
+        if(gemsEarned == 3) {
             SA_Singleton<GooglePlayManager>.instance.UnlockAchievementById("ACHIEVEMENT_ID_PUZZLE_GEMS");
         }
     }

@@ -103,7 +103,7 @@ public class SceneManager : MonoBehaviour
 		
 		if( GameInfo.instance != null && Application.loadedLevelName != "SplashScreen" )
 		{
-		if( GameInfo.instance.gameType == GameType.Marathon || GameInfo.instance.gameType == GameType.Survival )
+		if( GameInfo.instance.gameType == GameType.Classic || GameInfo.instance.gameType == GameType.Survival )
 		{
 			if( Application.loadedLevelName == "InGame" )
 			{

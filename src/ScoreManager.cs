@@ -47,7 +47,7 @@ public class ScoreManager : MonoBehaviour {
         if(GameInfo.instance.gameType == GameType.Classic) {
             highScore = (int)PlayerPrefs.GetFloat("High Score " + GameInfo.instance.gameType.ToString());
         } else if(GameInfo.instance.gameType == GameType.Survival) {
-            highScore = (int)PlayerPrefs.GetFloat("Best Score Survival");
+            highScore = PlayerPrefs.GetInt("Best Score Survival");
         }
         if(highScore == 0) {
             beatHighScore = true;

@@ -31,9 +31,13 @@ public class SplatterEffect : MonoBehaviour {
 	}
 
 	public void RemoveInstant () {
+		Destroy(gameObject);
 	}
 
 	void UpdateAlpha (float val) {
+		Color temp = renderer.material.color;
+		temp.a = val;
+		renderer.material.color = temp;
 	}
 
 	void RemoveCompletely () {

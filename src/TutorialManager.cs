@@ -126,15 +126,29 @@ public class TutorialManager : MonoBehaviour {
 	}
 
 	public void StartMainMenuTutorial () {
+		StartMenuTutorial(mainMenu);
 	}
 
 	public void StartMainMenuPuzzleTutorial () {
+		StartMenuTutorial(mainMenuPuzzle);
 	}
 
 	public void StartMainMenuClassicTutorial () {
+		StartMenuTutorial(mainMenuClassic);
 	}
 
 	public void StartMainMenuSurvivalTutorial () {
+		StartMenuTutorial(mainMenuSurvival);
+	}
+
+	/// <summary>
+	/// Menus ignore input while tutorialInProgress is set; Progress clears it after the last panel.
+	/// </summary>
+	void StartMenuTutorial (FadingMenu[] tutorial) {
+		tutorialInProgress = true;
+		currentTutorial = tutorial;
+		tutorialIndex = 0;
+		currentTutorial[tutorialIndex].Open();
 	}
 
 	/// <summary>
