@@ -104,7 +104,7 @@ public static class Commands
 				target = child.gameObject;
 		if (target != found)
 			Engine.Print("click lands on " + PathOf(target));
-		if (!UICamera.Click(target))
+		if (!OnScreen(target) || !UICamera.Click(target))
 			Engine.Print("click: " + PathOf(target) + " cannot be clicked now");
 		Engine.Step();
 	}
@@ -136,6 +136,18 @@ public static class Commands
 		for (Transform t = g.transform.parent; t != null; t = t.parent)
 			path = t.name + "/" + path;
 		return path;
+	}
+
+	/// <summary>
+	/// A closed sliding menu rests 1200 units off screen, still active; a widget scaled to nothing
+	/// is not seen either.
+	/// </summary>
+	static bool OnScreen(GameObject g)
+	{
+		for (Transform t = g.transform; t != null; t = t.parent)
+			if (Mathf.Abs(t.localPosition.y) >= 1200 || Mathf.Abs(t.localScale.x) < 0.01f)
+				return false;
+		return true;
 	}
 
 	/// <summary>
@@ -176,11 +188,11 @@ public static class Commands
 			s.Append("  bombs: " + BombManager.instance.GetBombs());
 		s.AppendLine();
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-			if (!string.IsNullOrEmpty(label.text) && Alpha(label.gameObject) > 0)
+			if (!string.IsNullOrEmpty(label.text) && Alpha(label.gameObject) > 0 && OnScreen(label.gameObject))
 				s.AppendLine("  " + PathOf(label.gameObject) + ": " + label.text.Replace("\n", " / "));
 		GameObject cover = Cover();
 		// An object whose click lands on a child in front of it (a padlock) is listed as that child.
-		List<string> clickable = Engine.SceneObjects.Where(g => UICamera.IsClickable(g) && (cover == null || Within(g, cover))
+		List<string> clickable = Engine.SceneObjects.Where(g => UICamera.IsClickable(g) && OnScreen(g) && (cover == null || Within(g, cover))
 			&& !g.transform.Cast<Transform>().Any(c => UICamera.IsClickable(c.gameObject))).Select(PathOf).ToList();
 		string line = "click:";
 		for (int i = 0; i < clickable.Count; i++)

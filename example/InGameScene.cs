@@ -14,28 +14,27 @@ public static class InGameScene
 
 	public static void Build()
 	{
-		int flying = LayerMask.NameToLayer("Paintball"), stuck = LayerMask.NameToLayer("PaintballStuck");
-		int falling = LayerMask.NameToLayer("PaintballFalling"), walls = LayerMask.NameToLayer("Border"), bottom = LayerMask.NameToLayer("GameOver");
+		// Project settings: shots pass through the game-over line, which ignores the walls too.
+		int flying = LayerMask.NameToLayer("Paintball"), walls = LayerMask.NameToLayer("Border"), bottom = LayerMask.NameToLayer("GameOver");
 		Physics2D.IgnoreLayerCollision(bottom, flying);
 		Physics2D.IgnoreLayerCollision(bottom, walls);
-		Physics2D.IgnoreLayerCollision(bottom, falling);
 		Physics2D.IgnoreLayerCollision(flying, flying);
-		Physics2D.IgnoreLayerCollision(falling, falling);
-		Physics2D.IgnoreLayerCollision(falling, walls);
-		Physics2D.IgnoreLayerCollision(falling, stuck);
 
 		GameObject cameraObject = Make.Object("Main Camera", null, new Vector3(CentreX, CentreY, -10));
 		cameraObject.tag = "MainCamera";
 		Camera mainCam = cameraObject.AddComponent<Camera>();
 		mainCam.orthographicSize = (ViewTop - ViewBottom) / 2;
 
+		// BackgroundMovement sets the background's local position in degrees of tilt; the parent's scale makes that a drift.
 		Transform backdrop = Make.Object("Backdrop", null, new Vector3(CentreX, CentreY, 10)).transform;
 		backdrop.localScale = new Vector3(0.02f, 0.02f, 1);
 		GameObject background = Make.Object("Background", backdrop, Vector3.zero);
 		background.transform.localScale = new Vector3(300, 500, 1);
 		background.AddComponent<Renderer>();
 		LoadBackground load = background.AddComponent<LoadBackground>();
-		load.backgroundColors = new[] { new Color(0.2f, 0.5f, 0.9f), new Color(0.9f, 0.3f, 0.5f), new Color(0.3f, 0.7f, 0.3f), new Color(0.6f, 0.3f, 0.8f), new Color(0.95f, 0.55f, 0.1f) };
+		load.backgroundColors = new[] {
+			new Color(0.2f, 0.5f, 0.9f), new Color(0.9f, 0.3f, 0.5f), new Color(0.3f, 0.7f, 0.3f), new Color(0.6f, 0.3f, 0.8f), new Color(0.95f, 0.55f, 0.1f)
+		};
 		load.nextLevelColors = new Color[10];
 		for (int i = 0; i < 5; i++)
 		{
@@ -110,13 +109,13 @@ public static class InGameScene
 		Make.Button("Pause", ui, menu.Pause);
 		Make.Button("Bomb", ui, () => BombManager.instance.UseBomb());
 
-		// The power-up buttons GameManager.Awake turns on by mode; their names are read by ScoreManager and ShotCounter.
+		// The power-up buttons GameManager.Awake turns on by mode; ScoreManager and ShotCounter read their names.
 		UIButton wallAim = Make.Button("Wall Aim", ui, null, false);
 		WallAimPowerup wallAimPowerup = wallAim.gameObject.AddComponent<WallAimPowerup>();
 		gameManager.powerupWallAim = wallAim.gameObject;
-		gameManager.powerupCircleTimer = Make.Sprite("Booster Timer", ui, "Circle", false).gameObject.AddComponent<CircleTimer>().gameObject;
-		gameManager.powerupCircleTimerSmall = Make.Sprite("Clock Timer", ui, "Circle", false).gameObject.AddComponent<CircleTimer>().gameObject;
-		gameManager.countdownCircleTimer = Make.Sprite("Countdown Timer", ui, "Circle", false).gameObject.AddComponent<CircleTimer>().gameObject;
+		gameManager.powerupCircleTimer = Outline("Booster Timer", ui);
+		gameManager.powerupCircleTimerSmall = Outline("Clock Timer", ui);
+		gameManager.countdownCircleTimer = Outline("Countdown Timer", ui);
 		MultiplierPowerup[] boosters = { Make.Clickable<MultiplierPowerup>("2x Score", ui, false), Make.Clickable<MultiplierPowerup>("4x Score", ui, false) };
 		foreach (MultiplierPowerup booster in boosters)
 		{
@@ -149,8 +148,9 @@ public static class InGameScene
 		tutorial.puzzle = new[] {
 			Panel(t, "Puzzle 1", "Clear every colour of paint from the board to win the level.", true),
 			Panel(t, "Puzzle 2", "Touch above the launcher to aim, release to fire. Hit three or more of one colour to burst them.", false, "Aim Here"),
-			Panel(t, "Puzzle 3", "Great! Fire again and burst another group.", false, "Aim Here"),
-			Panel(t, "Puzzle 4", "Every level gives you a number of shots. Use them well!", true),
+			// The rest of a burst's pops carry the tutorial on through these two, a while each.
+			Panel(t, "Puzzle 3", "Great! The whole group of that colour bursts, and what hangs from it falls.", false, null, 2.5f),
+			Panel(t, "Puzzle 4", "Every level gives you a number of shots. Use them well!", false, null, 2.5f),
 			Panel(t, "Puzzle 5", "Tap the spare ball beside the launcher to swap it with the loaded one.", false, "Tap Here"),
 			Panel(t, "Puzzle 6", "Swap them back once more.", false, "Tap Here"),
 			Panel(t, "Puzzle 7", "Now clear the board before your shots run out!", true)
@@ -255,6 +255,11 @@ public static class InGameScene
 		return new[] { name + " Female", name + " Male" };
 	}
 
+	static GameObject Outline(string name, Transform parent)
+	{
+		return Make.Sprite(name, parent, "Circle", false).gameObject.AddComponent<CircleTimer>().gameObject;
+	}
+
 	static GameObject Wall(string name, Vector2 centre, Vector2 size, bool trigger, int layer)
 	{
 		GameObject go = Make.Object(name, null, centre);
@@ -268,7 +273,7 @@ public static class InGameScene
 	/// <summary>
 	/// A tutorial panel: tap panels go on when clicked, the others when the game moves them on.
 	/// </summary>
-	static TutorialManager.FadingMenu Panel(Transform parent, string name, string text, bool tap, string hint = null)
+	static TutorialManager.FadingMenu Panel(Transform parent, string name, string text, bool tap, string hint = null, float minTime = 0.5f)
 	{
 		UILabel label = Make.Label(name, parent, tap ? text + " Tap to continue." : text, false);
 		if (tap)
@@ -277,7 +282,7 @@ public static class InGameScene
 			label.gameObject.AddComponent<ProgressTutorial>().onClick = true;
 		}
 		FlashUI flash = hint == null ? null : Make.Sprite(hint, label.transform, "Hint").gameObject.AddComponent<FlashUI>();
-		return new TutorialManager.FadingMenu { container = label, minTime = 0.5f, flash = flash };
+		return new TutorialManager.FadingMenu { container = label, minTime = minTime, flash = flash };
 	}
 
 	/// <summary>

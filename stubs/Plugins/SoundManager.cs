@@ -7,7 +7,14 @@ public class SoundManager : MonoBehaviour
 {
 	static readonly Dictionary<string, int> cappedFrames = new Dictionary<string, int>();
 
-	public static void PlaySFX(string clipName) { Engine.Print("Sound: " + clipName); }
+	/// <summary>
+	/// A clip that was never set plays nothing.
+	/// </summary>
+	public static void PlaySFX(string clipName)
+	{
+		if (!string.IsNullOrEmpty(clipName))
+			Engine.Print("Sound: " + clipName);
+	}
 
 	public static void PlayCappedSFX(string clipName, string cappedID) { PlayCappedSFX(clipName, cappedID, 1, 1); }
 
