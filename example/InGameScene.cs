@@ -190,8 +190,8 @@ public static class InGameScene
 		Wall("Right Wall", new Vector2(Right + 0.25f, -4), new Vector2(0.5f, 10), true, walls).tag = "Border";
 		Wall("Top Wall", new Vector2(CentreX, Top + 0.25f), new Vector2(Right - Left, 0.5f), false, walls).tag = "Border";
 		Wall("Top Border", new Vector2(CentreX, Top / 2), new Vector2(Right - Left, Top), true, walls).AddComponent<TopBorder>();
-		// Its top edge is below the danger band (the lowest ball at y -6.5 to -6.7) and above the launcher.
-		GameObject gameOver = Wall("Game Over", new Vector2(CentreX, -7), new Vector2(Right - Left, 0.5f), true, bottom);
+		// Its top edge is below the danger band (the lowest ball at y -6.5 to -6.7, swelling as it sticks) and above the launcher.
+		GameObject gameOver = Wall("Game Over", new Vector2(CentreX, -7.1f), new Vector2(Right - Left, 0.5f), true, bottom);
 		gameOver.AddComponent<GameOver>();
 		gameOver.AddComponent<Rigidbody2D>().isKinematic = true;
 
@@ -246,6 +246,10 @@ public static class InGameScene
 		Make.Button("OK", menu.dangerPuzzle.container.transform, menu.CloseDangerPuzzle);
 		menu.danger = Menu(menus, "Danger", "Danger!", "The paint is close to the bottom. If it reaches the line, the game is over.");
 		Make.Button("OK", menu.danger.container.transform, menu.CloseDanger);
+		// Moved below the screen only once their content stands, so the content keeps its place in them.
+		foreach (Transform m in menus)
+			if (m != menu.dimmer.transform)
+				m.localPosition = new Vector3(0, -1200, 0);
 
 		Make.TransitionPanel();
 	}
@@ -286,11 +290,11 @@ public static class InGameScene
 	}
 
 	/// <summary>
-	/// A sliding menu, closed: inactive and resting below the screen.
+	/// A sliding menu, closed: inactive (Build moves it below the screen).
 	/// </summary>
 	static InGameMenuManager.SlidingMenu Menu(Transform menus, string name, string title, string text = null)
 	{
-		GameObject container = Make.Object(name, menus, new Vector3(0, -1200, 0), false);
+		GameObject container = Make.Object(name, menus, false);
 		Make.Label("Title", container.transform, title);
 		if (text != null)
 			Make.Label("Text", container.transform, text);

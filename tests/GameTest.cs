@@ -9,7 +9,7 @@ using Xunit;
 /// Each test runs the game afresh from its splash screen, as a new install would, through the
 /// start's scenes and commands.
 /// </summary>
-public abstract class GameTest
+public abstract partial class GameTest
 {
 	protected GameTest()
 	{
