@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -58,9 +57,7 @@ public abstract partial class GameTest
 			PlayerPrefs.Save();
 		else
 			File.WriteAllText(prefsFile, "{\"ints\":{" + ints + "}}");
-		typeof(Initializations).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-		typeof(SceneManager).GetField("puzzlePlays", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
-		Commands.Start(prefsFile);
+		Boot(prefsFile);
 	}
 
 	protected static GameObject Get(string path) { return Engine.SceneObjects.Single(g => Commands.PathOf(g) == path); }

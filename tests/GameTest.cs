@@ -14,9 +14,17 @@ public abstract partial class GameTest
 	protected GameTest()
 	{
 		Engine.Output = null;
+		Boot(null);
+	}
+
+	/// <summary>
+	/// A new process: the two statics it would have fresh, then the start with these prefs.
+	/// </summary>
+	protected static void Boot(string prefsPath)
+	{
 		typeof(Initializations).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		typeof(SceneManager).GetField("puzzlePlays", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
-		Commands.Start(null);
+		Commands.Start(prefsPath);
 	}
 
 	protected static void Wait(float seconds) { Engine.Run(seconds); }

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public bool allowSceneActivation = true;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
 	}
 
 	public static class Application
@@ -90,7 +89,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Ints, floats and strings are kept apart, as on the device: reading a key of another kind
+	/// Ints and floats are kept apart, as on the device: reading a key of another kind
 	/// gives the default.
 	/// </summary>
 	public static class PlayerPrefs
@@ -99,7 +98,6 @@ namespace UnityEngine
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
 			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
-			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
 		static Store store = new Store();
@@ -117,14 +115,11 @@ namespace UnityEngine
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { float v; return store.floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetFloat(string key, float value) { Clear(key); store.floats[key] = value; }
-		public static string GetString(string key) { string v; return store.strings.TryGetValue(key, out v) ? v : string.Empty; }
-		public static void SetString(string key, string value) { Clear(key); store.strings[key] = value; }
 
 		static void Clear(string key)
 		{
 			store.ints.Remove(key);
 			store.floats.Remove(key);
-			store.strings.Remove(key);
 		}
 
 		public static void Save()
@@ -168,7 +163,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Engine.Print("Warning: " + message); }
 		public static void LogError(object message) { Engine.Print("Error: " + message); }
 	}
 
@@ -205,7 +199,6 @@ namespace UnityEngine
 		static readonly Queue<Action> events = new Queue<Action>();
 		static readonly Dictionary<KeyCode, int> keyDown = new Dictionary<KeyCode, int>();
 		static readonly Dictionary<KeyCode, int> keyUp = new Dictionary<KeyCode, int>();
-		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		static bool buttonHeld;
 		static int buttonDownFrame = -1, buttonUpFrame = -1;
 
@@ -214,7 +207,6 @@ namespace UnityEngine
 		public static Compass compass { get; private set; } = new Compass();
 		public static Vector3 acceleration { get; private set; } = new Vector3(0, 0, -1);
 
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { int f; return keyDown.TryGetValue(key, out f) && f == Time.frameCount; }
 		public static bool GetKeyUp(KeyCode key) { int f; return keyUp.TryGetValue(key, out f) && f == Time.frameCount; }
 		public static bool GetMouseButton(int button) { return button == 0 && buttonHeld; }
@@ -226,7 +218,6 @@ namespace UnityEngine
 			events.Clear();
 			keyDown.Clear();
 			keyUp.Clear();
-			keysHeld.Clear();
 			buttonHeld = false;
 			buttonDownFrame = buttonUpFrame = -1;
 			mousePosition = Vector3.zero;
@@ -261,8 +252,8 @@ namespace UnityEngine
 
 		internal static void Key(KeyCode key)
 		{
-			events.Enqueue(() => { keysHeld.Add(key); keyDown[key] = Time.frameCount; });
-			events.Enqueue(() => { keysHeld.Remove(key); keyUp[key] = Time.frameCount; });
+			events.Enqueue(() => keyDown[key] = Time.frameCount);
+			events.Enqueue(() => keyUp[key] = Time.frameCount);
 		}
 
 		internal static void Tilt(float x, float y, float z)

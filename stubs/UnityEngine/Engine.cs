@@ -527,16 +527,6 @@ namespace UnityEngine
 			invokes.Add(new Invocation { target = b, method = method, time = Time.time + delay, order = invokeCount++ });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour b, string method)
-		{
-			invokes.RemoveAll(i => i.target == b && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour b, string method)
-		{
-			return invokes.Any(i => i.target == b && i.method == method);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.Where(i => i.time <= Time.time).OrderBy(i => i.time).ThenBy(i => i.order).ToList())

@@ -44,7 +44,6 @@ namespace UnityEngine
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -125,7 +124,6 @@ namespace UnityEngine
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
@@ -184,7 +182,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
 		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
@@ -232,9 +229,6 @@ namespace UnityEngine
 		internal bool enableCalled;
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
@@ -246,8 +240,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -259,7 +251,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get { return local; } set { local = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
-		public Quaternion rotation { get { return Quaternion.identity; } set { } }
 
 		public Vector3 lossyScale { get { return parentTransform == null ? scale : Vector3.Scale(parentTransform.lossyScale, scale); } }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics as the game uses it: NGUI's click colliders (Collider,
 // BoxCollider) and 2D physics (Rigidbody2D, circle and box colliders, enter messages, layers that
-// ignore each other, CircleCast, CircleCastAll, Raycast, OverlapPoint, LayerMask).
+// ignore each other, CircleCast, CircleCastAll, OverlapPoint, LayerMask).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -55,9 +54,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal Vector2 center { get { return (Vector2)transform.position + Vector2Scale(offset, transform.lossyScale); } }
-
-		static Vector2 Vector2Scale(Vector2 v, Vector3 s) { return new Vector2(v.x * s.x, v.y * s.y); }
+		internal Vector2 center { get { return transform.position; } }
 
 		/// <summary>
 		/// The point of this collider's edge nearest to p, and the outward normal there.
@@ -185,14 +182,10 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
-		public Vector2 normal;
 		public Vector2 centroid;
 		public float distance;
-		public float fraction;
 
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class LayerMask
@@ -211,7 +204,6 @@ namespace UnityEngine
 			return names.Count - 1;
 		}
 
-		public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
 	}
 
 	public static class Physics2D
@@ -228,15 +220,9 @@ namespace UnityEngine
 			touching.Clear();
 		}
 
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			int key = Math.Min(layer1, layer2) * 64 + Math.Max(layer1, layer2);
-			if (ignore)
-				ignored.Add(key);
-			else
-				ignored.Remove(key);
+			ignored.Add(Math.Min(layer1, layer2) * 64 + Math.Max(layer1, layer2));
 		}
 
 		static bool Ignores(int layer1, int layer2) { return ignored.Contains(Math.Min(layer1, layer2) * 64 + Math.Max(layer1, layer2)); }
@@ -341,13 +327,7 @@ namespace UnityEngine
 				Engine.Send(b, message, new[] { argument });
 		}
 
-		public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, AllLayers); }
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask) { return Colliders(layerMask).FirstOrDefault(c => c.Contains(point)); }
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-		{
-			return CircleCast(origin, 0, direction, distance, layerMask);
-		}
 
 		public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
 		{
@@ -368,10 +348,7 @@ namespace UnityEngine
 				float? t = overlapOnly ? c.Overlap(origin, radius) : c.Sweep(origin, radius, dir, distance);
 				if (t == null)
 					continue;
-				Vector2 centroid = origin + dir * t.Value;
-				Vector2 normal;
-				Vector2 point = c.Surface(centroid, out normal);
-				hits.Add(new RaycastHit2D { collider = c, centroid = centroid, point = point, normal = normal, distance = t.Value, fraction = overlapOnly || float.IsInfinity(distance) ? 0 : t.Value / distance });
+				hits.Add(new RaycastHit2D { collider = c, centroid = origin + dir * t.Value, distance = t.Value });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

@@ -39,11 +39,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return x < 0 || y < 0 || x >= width || y >= height ? Color.clear : pixels[y * width + x];
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height)
