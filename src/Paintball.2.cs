@@ -37,8 +37,7 @@ public partial class Paintball : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only a ball that has attached is marked destroyed. The mark stops AddRigidbody from making
-	/// it dynamic again during the three seconds before its body is removed.
+	/// Only a ball that has attached is marked destroyed; its body is removed three seconds later.
 	/// </summary>
 	public void RemoveRigidbody() {
 		if(attached) {

@@ -22,4 +22,16 @@ public class BoardTextTests : GameTest
 		Assert.True(Showing("Combo 1"));
 		Assert.Equal("Nice!", LabelText("UI/Texts/Combo 1"));
 	}
+
+	[Fact]
+	public void ASurvivalScorePastTheSavedRecordShowsNewHighScore()
+	{
+		PlayerPrefs.SetInt("Best Score Survival", 5);
+		StartGame(GameType.Survival);
+		Paint(PaintColor.Purple, 6, 0, 6, 1);
+		Waiting().SetColor(PaintColor.Purple);
+		Assert.False(Showing("High Score"));
+		Fire(Ball(6, 0).transform.position);
+		Assert.True(Showing("High Score"));
+	}
 }
