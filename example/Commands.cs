@@ -139,8 +139,8 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// A closed sliding menu rests 1200 units off screen, still active; a widget scaled to nothing
-	/// is not seen either.
+	/// A sliding menu not yet opened rests 1200 units off screen, still active; a widget scaled to
+	/// nothing is not seen either.
 	/// </summary>
 	static bool OnScreen(GameObject g)
 	{

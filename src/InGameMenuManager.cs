@@ -80,7 +80,7 @@ public class InGameMenuManager : MonoBehaviour {
     }
 
     public void Play() {
-        if (!GameManager.instance.IsPaused() && GameManager.instance.gameState == GameState.Paused) {
+        if (!pauseMenu.IsOpen && GameManager.instance.gameState == GameState.Paused) {
             return;
         }
 
@@ -537,9 +537,7 @@ public class InGameMenuManager : MonoBehaviour {
 
         public void Close() {
             LeanTween.cancel(container, tweenID);
-            // setOnComplete is set twice and the later call is the one kept, so ResetHeight runs
-            // at the end of the slide rather than Disable.
-            tweenID = LeanTween.moveLocalY(container, -1200f, 0.5f).setEase(LeanTweenType.easeOutQuint).setOnComplete(Disable).setUseEstimatedTime(true).setOnComplete(ResetHeight).id;
+            tweenID = LeanTween.moveLocalY(container, -1200f, 0.5f).setEase(LeanTweenType.easeOutQuint).setOnComplete(Disable).setUseEstimatedTime(true).id;
 
             // The flag changes at once, before the slide ends, so IsOpen is already false during
             // the close animation.
@@ -548,7 +546,7 @@ public class InGameMenuManager : MonoBehaviour {
 
         public void CloseUp() {
             LeanTween.cancel(container, tweenID);
-            tweenID = LeanTween.moveLocalY(container, 1200f, 0.5f).setEase(LeanTweenType.easeOutQuint).setOnComplete(Disable).setUseEstimatedTime(true).setOnComplete(ResetHeight).id;
+            tweenID = LeanTween.moveLocalY(container, 1200f, 0.5f).setEase(LeanTweenType.easeOutQuint).setOnComplete(Disable).setUseEstimatedTime(true).id;
 
             isOpen = false;
         }
@@ -558,6 +556,7 @@ public class InGameMenuManager : MonoBehaviour {
         }
 
         private void Disable() {
+            ResetHeight();
             container.SetActive(false);
         }
     }

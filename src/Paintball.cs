@@ -22,6 +22,7 @@ public partial class Paintball : MonoBehaviour
 	private float fallSpeed = 5f;
 
 	private bool removing;
+	private bool dropping;
 
 	private Vector3 targetPos;
 	
@@ -227,7 +228,7 @@ public partial class Paintball : MonoBehaviour
 		// Waits one frame so every removal made this frame is applied before the anchor search
 		// runs.
 		yield return null;
-		if (isAnchored || removing)
+		if (isAnchored || removing || dropping)
 			yield break;
 		bool anchorFound = false;
 		List<Paintball> paintballsChecked = new List<Paintball>();
@@ -261,6 +262,7 @@ public partial class Paintball : MonoBehaviour
 		// No anchor was reachable, so this ball drops and scores 25. It falls one frame later.
 		if (!anchorFound)
 		{
+			dropping = true;
 			ScoreManager.instance.AddTrackedScore(25);
 			yield return null;
 			Fall();

@@ -35,12 +35,12 @@ public class PaintballLauncher : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Does nothing while a move is running or when no shots remain. Zeroing z before normalising
-	/// keeps the speed in the plane equal to launchSpeed.
+	/// Does nothing while a move is running, when no spare is left or when no shots remain. Zeroing
+	/// z before normalising keeps the speed in the plane equal to launchSpeed.
 	/// </summary>
 	public void Fire (Vector3 direction) {
 
-		if(canFire && shotCounter.GetShotsRemaining() > 0) {
+		if(canFire && swappablePaintball != null && shotCounter.GetShotsRemaining() > 0) {
 			SoundManager.PlaySFX ("Shot Launch");
 			direction.z = 0;
 			direction = direction.normalized;
@@ -66,7 +66,7 @@ public class PaintballLauncher : MonoBehaviour {
 
 	/// <summary>
 	/// Firing stays off until the spare ends its 0.4 s move to the launcher. The swappable slot may
-	/// be left null, and Swap checks for that.
+	/// be left null, and Swap and Fire check for that.
 	/// </summary>
 	private void NextPaintball() {
 

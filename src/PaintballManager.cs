@@ -357,9 +357,9 @@ public class PaintballManager : MonoBehaviour {
             // of the board.
             y -= 0.275f;
             if(x < 1.5f) {
-                x -= 0.1375f;
-            } else {
                 x += 0.1375f;
+            } else {
+                x -= 0.1375f;
             }
         }
         paintball.collider2D.enabled = true;

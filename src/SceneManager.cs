@@ -221,7 +221,8 @@ public class SceneManager : MonoBehaviour
 		{
 			transitionPanel = GameObject.Find("Transition Panel").GetComponent<UIPanel>();
 			
-			if( Application.loadedLevelName == "Main Menu" )
+			// Without skipLoading the banner comes once the load screen is removed.
+			if( Application.loadedLevelName == "Main Menu" && skipLoading )
 			{
 				CreateBannerAd();
 			}

@@ -35,6 +35,7 @@ public class BoardTests : GameTest
 		Assert.True(centre == null);
 		Assert.Equal(8 * 12 - 7, Stuck().Count);
 		Assert.Equal(0, Blue());
+		Assert.Equal((int)((7 * 10 + 25) * 1.25f), ScoreManager.instance.GetScore());
 	}
 
 	[Fact]
@@ -52,7 +53,7 @@ public class BoardTests : GameTest
 		Paintball spare = Waiting(true);
 		spare.transform.position = Ball(7, 2).transform.position;
 		PaintballManager.instance.StickPaintball(spare);
-		Assert.Same(spare, Ball(8, 2));
-		Assert.Equal(0.55f, spare.transform.position.x, 3);
+		Assert.Same(spare, Ball(8, 3));
+		Assert.Equal(0.825f, spare.transform.position.x, 3);
 	}
 }

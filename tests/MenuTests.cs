@@ -39,6 +39,9 @@ public class MenuTests : GameTest
 		Assert.Equal("Main Menu", Application.loadedLevelName);
 		Assert.True(Printed("Interstitial shown"));
 		Assert.Equal(2, Count("Banner shown"));
+		SceneManager.instance.TransitionToScene("Main Menu");
+		Wait(3);
+		Assert.Equal(3, Count("Banner shown"));
 	}
 
 	[Fact]

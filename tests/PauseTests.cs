@@ -7,6 +7,14 @@ public class PauseTests : GameTest
 	public void PauseButtonAndBackKeyStopAndResumeAndRetryGoesBackToChoosePowerups()
 	{
 		StartGame(GameType.Classic);
+		Click("UI/Bomb");
+		Wait(1);
+		Commands.Run("key escape");
+		Wait(1);
+		Assert.Equal(GameState.Paused, PlayState);
+		Assert.True(MenuOpen("Menus/Buy Bombs"));
+		Click("Menus/Buy Bombs/No");
+		Wait(1);
 		Click("UI/Pause");
 		Wait(1);
 		Assert.Equal(GameState.Paused, PlayState);
