@@ -139,13 +139,12 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// A sliding menu not yet opened rests 1200 units off screen, still active; a widget scaled to
-	/// nothing is not seen either.
+	/// A widget scaled to nothing is not seen.
 	/// </summary>
 	static bool OnScreen(GameObject g)
 	{
 		for (Transform t = g.transform; t != null; t = t.parent)
-			if (Mathf.Abs(t.localPosition.y) >= 1200 || Mathf.Abs(t.localScale.x) < 0.01f)
+			if (Mathf.Abs(t.localScale.x) < 0.01f)
 				return false;
 		return true;
 	}
