@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections;
 
 public class PowerupsGUIManager : MonoBehaviour {
-	private const int Canine = 0;
-	private const int Feline = 1;
-	private const int Horse = 2;
-	private const int Bird = 3;
+	private const int BombSmall = 0;
+	private const int BombLarge = 1;
+	private const int MinorPowerup = 2;
+	private const int MajorPowerup = 3;
 
 	public MainMenuGUIManager mainMenuManager;
 	public GameObject[] containers;
@@ -188,22 +188,22 @@ public class PowerupsGUIManager : MonoBehaviour {
 
 		switch(i)
 		{
-		case Canine:
-			powerupConflictIndex = Feline;
+		case BombSmall:
+			powerupConflictIndex = BombLarge;
 			break;
-		case Feline:
-			powerupConflictIndex = Canine;
+		case BombLarge:
+			powerupConflictIndex = BombSmall;
 			break;
-		case Horse:
+		case MinorPowerup:
 			if(GameInfo.instance.gameType != GameType.Puzzle)
 			{
-				powerupConflictIndex = Bird;
+				powerupConflictIndex = MajorPowerup;
 			}
 			break;
-		case Bird:
+		case MajorPowerup:
 			if(GameInfo.instance.gameType != GameType.Puzzle)
 			{
-				powerupConflictIndex = Horse;
+				powerupConflictIndex = MinorPowerup;
 			}
 			break;
 		default:

@@ -31,7 +31,7 @@ public class ScoreManager : MonoBehaviour {
     private int streak;
     private bool beatHighScore;
     private int highScore;
-    private int counter;
+    private int voiceOversPlayed;
 
     void Awake() {
         instance = this;
@@ -126,7 +126,7 @@ public class ScoreManager : MonoBehaviour {
         if(GameInfo.instance.gameType == GameType.Survival && survivalLevel < survivalLevelRanges.Length && score > survivalLevelRanges[survivalLevel]) {
             survivalLevel++;
             ShowNextLevelLabel();
-            shotCounter.lowerAddRowInterval();
+            shotCounter.LowerAddRowInterval();
         }
 
         if(GameInfo.instance.gameType == GameType.Classic) {
@@ -146,8 +146,8 @@ public class ScoreManager : MonoBehaviour {
             gemsUI.ShowAddedGems();
         }
 
-        if(score - (counter * 5000) > 5000) {
-            counter++;
+        if(score - (voiceOversPlayed * 5000) > 5000) {
+            voiceOversPlayed++;
             SoundManager.PlaySFX(congratulatoryVoiceOvers[Random.Range(0, congratulatoryVoiceOvers.Length)]);
         }
     }
@@ -176,9 +176,9 @@ public class ScoreManager : MonoBehaviour {
         scoreGainedLabelClone.transform.parent = gameUIContainer;
         scoreGainedLabelClone.transform.localScale = Vector3.one * 0.001f;
         scoreGainedLabelClone.transform.position = worldPos;
-        UILabel scoreLabel = scoreGainedLabelClone.GetComponent<UILabel>();
-        scoreLabel.text = "" + GetLastTrackedScore() + (streak > 1 ? "x" + (streak * powerupMultiplier) : string.Empty);
-        scoreLabel.color = storedColor;
+        UILabel gainedLabel = scoreGainedLabelClone.GetComponent<UILabel>();
+        gainedLabel.text = "" + GetLastTrackedScore() + (streak > 1 ? "x" + (streak * powerupMultiplier) : string.Empty);
+        gainedLabel.color = storedColor;
     }
 
     public void IncreaseStreak() {

@@ -264,7 +264,7 @@ public class ShotCounter : MonoBehaviour {
 	/// Every call takes 5 seconds off the interval between forced rows; nothing here sets a lower
 	/// limit.
 	/// </summary>
-	public void lowerAddRowInterval () {
+	public void LowerAddRowInterval () {
 		addRowTime -= 5;
 	}
 
