@@ -92,7 +92,7 @@ public class GameManager : MonoBehaviour {
         }
         else if (GameInfo.instance.gameType == GameType.Puzzle)
         {
-            powerupWallAim.gameObject.SetActive(true);
+            powerupWallAim.SetActive(true);
         }
 
     }

@@ -14,12 +14,12 @@ public class Initializations : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		SA_Singleton<GooglePlayConnection>.instance.addEventListener("connection_result_received", ConnectionResult);
+		GooglePlayConnection.instance.addEventListener("connection_result_received", ConnectionResult);
 	}
 	
 	void OnDisable()
 	{
-		SA_Singleton<GooglePlayConnection>.instance.removeEventListener("connection_result_received", ConnectionResult);
+		GooglePlayConnection.instance.removeEventListener("connection_result_received", ConnectionResult);
 	}
 	
 	private void ConnectionResult(UnionAssets.FLE.CEvent e) 
@@ -39,10 +39,10 @@ public class Initializations : MonoBehaviour {
 	{
 		if(PlayerPrefs.GetInt("Google Play Authorization Attempts") < 3)
 		{
-			SA_Singleton<GooglePlayConnection>.instance.connect();
+			GooglePlayConnection.instance.connect();
 		}
 
-		SA_Singleton<AndroidAdMobController>.instance.Init("YOUR_ADMOB_BANNER_UNIT_ID", "YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
+		AndroidAdMobController.instance.Init("YOUR_ADMOB_BANNER_UNIT_ID", "YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
 
 		AdBuddizBinding.SetAndroidPublisherKey("YOUR_ADBUDDIZ_PUBLISHER_KEY");
 		AdBuddizBinding.CacheAds();

@@ -17,7 +17,7 @@ public class LoadBackground : MonoBehaviour {
 
         // The int overload excludes 6, so colorIndex is 1 to 5 and matches Resources files
         // Backgrounds/1 to Backgrounds/5.
-        colorIndex = UnityEngine.Random.Range(1, 6);
+        colorIndex = Random.Range(1, 6);
         GetComponent<Renderer>().material.mainTexture = (Texture)Resources.Load("Backgrounds/" + colorIndex);
     }
 

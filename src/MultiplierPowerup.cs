@@ -38,7 +38,7 @@ public class MultiplierPowerup : MonoBehaviour {
             EarnAchievement();
             // Random.value below 0.5 picks the female voice line, otherwise the male one, about
             // even odds.
-            SoundManager.PlaySFX("Score Booster Activated " + (UnityEngine.Random.value < 0.5f ? "Female" : "Male"));
+            SoundManager.PlaySFX("Score Booster Activated " + (Random.value < 0.5f ? "Female" : "Male"));
             scoreManager.ActivateMultiplier(gameObject);
             outline.StartTimerClassic();
             used = true;

@@ -286,7 +286,7 @@ public class PaintballManager : MonoBehaviour {
         for(int i = 0; i < ballsPerRow; i++) {
             // Placed one row step above the origin; MoveDown then slides the whole board down by
             // the same 0.275.
-            GameObject newPB = Instantiate(GetRandomPaintball(), new Vector3(minX + i * ballOffset + (rowNumber % 2 == 0 ? 0f : 0.1375f), thisTransform.position.y + 1 * 0.275f, 0f), Quaternion.identity) as GameObject;
+            GameObject newPB = Instantiate(GetRandomPaintball(), new Vector3(minX + i * ballOffset + (rowNumber % 2 == 0 ? 0f : 0.1375f), thisTransform.position.y + 0.275f, 0f), Quaternion.identity) as GameObject;
             newPB.transform.parent = thisTransform;
             newPB.layer = stuckLayer;
             newPB.tag = "PaintballStuck";

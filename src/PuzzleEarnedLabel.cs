@@ -10,7 +10,7 @@ public class PuzzleEarnedLabel : MonoBehaviour {
         GetComponent<UILabel>().text = "+" + gemsEarned.ToString() + " Gems";
         // Three gems, paid on a level's first completion, unlocks the puzzle gems achievement.
         if(gemsEarned == 3) {
-            SA_Singleton<GooglePlayManager>.instance.UnlockAchievementById("ACHIEVEMENT_ID_PUZZLE_GEMS");
+            GooglePlayManager.instance.UnlockAchievementById("ACHIEVEMENT_ID_PUZZLE_GEMS");
         }
     }
 }

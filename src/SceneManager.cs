@@ -297,12 +297,12 @@ public class SceneManager : MonoBehaviour
 	
 	private void CreateBannerAd()
 	{
-		adBannerID = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner( TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER ).id;
+		adBannerID = AndroidAdMobController.instance.CreateAdBanner( TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER ).id;
 	}
 	
 	private void CloseBannerAd()
 	{
-		SA_Singleton<AndroidAdMobController>.instance.DestroyBanner( adBannerID );
+		AndroidAdMobController.instance.DestroyBanner( adBannerID );
 	}
 	
     private void CacheInterstitialAd()

@@ -131,8 +131,7 @@ public class ScoreManager : MonoBehaviour {
 
         if(GameInfo.instance.gameType == GameType.Classic) {
             if(achievementIndex < classicAchievements.Length && score > classicAchievements[achievementIndex]) {
-                GooglePlayManager gp = SA_Singleton<GooglePlayManager>.instance;
-                gp.UnlockAchievementById(classicAchievementIDs[achievementIndex]);
+                GooglePlayManager.instance.UnlockAchievementById(classicAchievementIDs[achievementIndex]);
                 achievementIndex++;
             }
         }

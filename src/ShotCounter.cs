@@ -142,13 +142,11 @@ public class ShotCounter : MonoBehaviour {
 
 		paintballsShot++;
 
-		int val;
-
-		shotsRemaining = (val = shotsRemaining - 1);
+		shotsRemaining--;
 
 		// Classic refills and pushes the wall down a row; Puzzle ends the game once the last shots
 		// have landed.
-		if (val <= 0) {
+		if (shotsRemaining <= 0) {
 			if (GameInfo.instance.gameType != GameType.Puzzle) {
 				shotsRemaining = resetShotsRemaining;
 				PaintballManager.instance.MoveDown();
@@ -378,7 +376,7 @@ public class ShotCounter : MonoBehaviour {
 		// frames.
 		if (achievementIndex < survivalAchievements.Length && shownTime > survivalAchievements[achievementIndex]) {
 			int minutes = survivalAchievements[achievementIndex] / 60;
-			SA_Singleton<GooglePlayManager>.instance.UnlockAchievementById(GetAchievementID(minutes));
+			GooglePlayManager.instance.UnlockAchievementById(GetAchievementID(minutes));
 			achievementIndex++;
 		}
 	}

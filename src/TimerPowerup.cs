@@ -43,7 +43,7 @@ public class TimerPowerup : MonoBehaviour {
 	}
 
     void EarnAchievement () {
-        SA_Singleton<GooglePlayManager>.instance.UnlockAchievementById("ACHIEVEMENT_ID_EARN_2_MINUTES_OF_BONUS");
+        GooglePlayManager.instance.UnlockAchievementById("ACHIEVEMENT_ID_EARN_2_MINUTES_OF_BONUS");
     }
 
 }
