@@ -101,7 +101,7 @@ public class PaintballManager : MonoBehaviour {
     }
     /// <summary>
     /// Fixed layout: 36 + 36 header bytes, three 8-byte star scores, an 8-byte shot count, then 120
-    /// one-digit prefab ids for 10 rows of 12, 232 bytes in all.
+    /// one-digit prefab ids for 10 rows of 12, 224 bytes in all.
     /// </summary>
     void LoadPuzzleLevel(int level) {
         string levelPath = "Levels/Level" + level.ToString();

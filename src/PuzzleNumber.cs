@@ -90,7 +90,7 @@ public class PuzzleNumber {
 				lockSprite.gameObject.SetActive(true);
 				LeanTween.scale(lockSprite.gameObject,Vector3.one,0.5f).setEase(LeanTweenType.easeOutElastic);
 				// The 0.5 second delay lets the pop-in finish before the padlock shrinks away.
-				LeanTween.scale(lockSprite.gameObject,Vector3.one * 0,0.8f).setEase(LeanTweenType.easeInElastic).setDelay(0.5f).setOnComplete(DisableLock);
+				LeanTween.scale(lockSprite.gameObject,Vector3.zero,0.8f).setEase(LeanTweenType.easeInElastic).setDelay(0.5f).setOnComplete(DisableLock);
 				PlayerPrefs.SetInt("Stage " + number + " Opened",0);
 				SoundManager.PlayCappedSFX("New Puzzle Level Unlocked","Unlocked",float.MaxValue,float.MaxValue);
 			}else if(lockSprite.gameObject.activeSelf){ //hide a lock that is still showing on an unlocked level

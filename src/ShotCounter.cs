@@ -338,9 +338,9 @@ public class ShotCounter : MonoBehaviour {
 					string minuteStr;
 
 					if (minutes <= 0) {
-						minuteStr = string.Format("{0:00}", 0);
+						minuteStr = string.Format(FORMAT, 0);
 					} else {
-						minuteStr = string.Format("{0:00}", minutes);
+						minuteStr = string.Format(FORMAT, minutes);
 					}
 
 					minutesLabel.text = minuteStr;
