@@ -13,8 +13,8 @@ public class ScoreLabel : MonoBehaviour {
             int minutes	= seconds/60;
 
             seconds 	%= 60;
-            int hundreds	= (int)((time - seconds - minutes * 60) * 100);
-            GetComponent<UILabel>().text = string.Format ("{0:00}", minutes) + ":" + string.Format ("{0:00}", seconds) + ":" + string.Format ("{0:00}", hundreds);
+            int hundredths	= (int)((time - seconds - minutes * 60) * 100);
+            GetComponent<UILabel>().text = string.Format ("{0:00}", minutes) + ":" + string.Format ("{0:00}", seconds) + ":" + string.Format ("{0:00}", hundredths);
         } else {
             GetComponent<UILabel>().text = ScoreManager.instance.GetScore().ToString();
         }
